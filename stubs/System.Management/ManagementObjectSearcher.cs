@@ -1,0 +1,44 @@
+// Stand-in for WMI's System.Management on Linux. It answers Win32_PhysicalMedia from the drive
+// folder that DISK_ROOT names, else /sys/block: each entry with a "device" entry, in name order.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace System.Management
+{
+    public class ManagementObject
+    {
+        readonly Dictionary<string, object> properties;
+
+        internal ManagementObject(Dictionary<string, object> properties)
+        {
+            this.properties = properties;
+        }
+
+        public object this[string name] => properties[name];
+    }
+
+    public class ManagementObjectSearcher
+    {
+        public ManagementObjectSearcher(string query)
+        {
+            if (!query.Contains("Win32_PhysicalMedia"))
+                throw new NotSupportedException(query);
+        }
+
+        public IEnumerable<ManagementObject> Get()
+        {
+            string root = Environment.GetEnvironmentVariable("DISK_ROOT") ?? "/sys/block";
+            return Directory.GetFileSystemEntries(root)
+                .Where(drive => Path.Exists(Path.Combine(drive, "device")))
+                .Order(StringComparer.Ordinal)
+                .Select(drive => new ManagementObject(new() { ["SerialNumber"] = Read(drive, "serial") ?? Read(drive, "device/serial") }));
+        }
+
+        static string Read(string drive, string name)
+        {
+            string path = Path.Combine(drive, name);
+            return File.Exists(path) ? File.ReadAllText(path).Trim() : null;
+        }
+    }
+}
