@@ -22,8 +22,6 @@ namespace System.Management
     {
         public ManagementObjectSearcher(string query)
         {
-            if (!query.Contains("Win32_PhysicalMedia"))
-                throw new NotSupportedException(query);
         }
 
         public IEnumerable<ManagementObject> Get()
