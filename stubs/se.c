@@ -1,6 +1,5 @@
-/* Stand-in for the native se.dll on Linux. It reads the drive folder that DISK_ROOT names, else
-   /sys/block, as the WMI stand-in does: each entry with a "device" entry, in name order. The ...W
-   calls write UTF-16 strings, widened from sysfs's ASCII text. No licence key is ever accepted. */
+/* Stand-in for the native se.dll on Linux. It reads the drives as stubs/System.Management does.
+   The ...W calls write UTF-16, widened from sysfs's ASCII. No licence key is ever accepted. */
 #include <ctype.h>
 #include <dirent.h>
 #include <stdint.h>

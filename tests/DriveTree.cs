@@ -12,9 +12,8 @@ static class DriveTree
         Write("sda/serial", " A1\n");
         Write("sda/device/model", "Disk A\n");
         Write("sda/removable", "0");
-        Directory.CreateDirectory(Path.Combine(Root, "sda/sda1"));
-        Directory.CreateDirectory(Path.Combine(Root, "sda/sda2"));
-        Directory.CreateDirectory(Path.Combine(Root, "sdb/device"));
+        Write("sda/sda1/dev", "8:1");
+        Write("sda/sda2/dev", "8:2");
         Write("sdb/device/serial", "B2");
         Write("sdb/removable", "1\n");
         Directory.CreateDirectory(Path.Combine(Root, "sdc/device"));
