@@ -9,7 +9,7 @@ using Xunit;
 
 public class HddSerialTests
 {
-    // Serves one request on 127.0.0.1 and answers with reply(posted body).
+    // Serves one request on 127.0.0.1 and answers with reply("content type: posted body").
     static string Serve(Func<string, string> reply)
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -23,7 +23,7 @@ public class HddSerialTests
         {
             var context = await listener.GetContextAsync();
             string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-            byte[] answer = Encoding.UTF8.GetBytes(reply(body));
+            byte[] answer = Encoding.UTF8.GetBytes(reply($"{context.Request.ContentType}: {body}"));
             context.Response.OutputStream.Write(answer);
             context.Response.Close();
             listener.Stop();
@@ -36,7 +36,7 @@ public class HddSerialTests
     {
         var response = new StringBuilder("before:");
         Assert.Equal(1, hddserial.GetResponse(Serve(body => $"<x><string>{body}</string></x>"), "serial=A1&hash=5", response));
-        Assert.Equal("before:serial=A1&hash=5", response.ToString());
+        Assert.Equal("before:application/x-www-form-urlencoded: serial=A1&hash=5", response.ToString());
     }
 
     [Fact]
@@ -46,6 +46,7 @@ public class HddSerialTests
         Assert.Equal(1, hddserial.GetResponse(Serve(body => body), "a=1", response));
         Assert.Equal("NOT Found", response.ToString());
         Assert.Equal(0, hddserial.GetResponse("file:///tmp/x", "a=1", response));
+        Assert.Equal(0, hddserial.GetResponse("http://127.0.0.1:1/", "a=1", response));
     }
 
     [Fact]
@@ -55,6 +56,9 @@ public class HddSerialTests
         var serials = new StringBuilder();
         Assert.Equal(1, hddserial.GetHDDSerial(serials));
         Assert.Equal("A1,B2", serials.ToString());
+        Environment.SetEnvironmentVariable("DISK_ROOT", "/none");
+        Assert.Equal(0, hddserial.GetHDDSerial(serials.Clear()));
+        Assert.Equal("/none: not found", serials.ToString());
     }
 
     [Fact]

@@ -22,6 +22,7 @@ namespace DiskSerial
             {
                 HttpWebRequest webrequest = (HttpWebRequest)WebRequest.Create(uri);
                 webrequest.Method = "POST";
+                webrequest.ContentType = "application/x-www-form-urlencoded";
                 String responseString = "";
 
                 String PostData = parameters.ToString();
@@ -55,7 +56,7 @@ namespace DiskSerial
                 }
                 return 1;
             }
-            catch (InvalidCastException e)
+            catch (Exception e) when (e is InvalidCastException or WebException)
             {
                 Console.Write(e.Message);
                 return 0;
@@ -84,7 +85,7 @@ namespace DiskSerial
                 str.Append(sHardDriveSerialNumber);
                 return 1;
             }
-            catch (InvalidCastException e)
+            catch (Exception e) when (e is InvalidCastException or ManagementException)
             {
                 str.Append(e.Message);
                 return 0;
@@ -118,6 +119,8 @@ namespace DiskSerial
                 // "<string>ab</string>" gives Start=8 and End=10, so the result is "ab".
                 Start = strSource.IndexOf(strStart, 0) + strStart.Length;
                 End = strSource.IndexOf(strEnd, Start);
+                if (End < 0)
+                    return "NOT Found";
                 return strSource.Substring(Start, End - Start);
             }
             else

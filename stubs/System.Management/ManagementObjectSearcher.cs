@@ -6,15 +6,10 @@ using System.Linq;
 
 namespace System.Management
 {
-    public class ManagementObject
+    public class ManagementException(string message) : Exception(message);
+
+    public class ManagementObject(Dictionary<string, object> properties)
     {
-        readonly Dictionary<string, object> properties;
-
-        internal ManagementObject(Dictionary<string, object> properties)
-        {
-            this.properties = properties;
-        }
-
         public object this[string name] => properties[name];
     }
 
@@ -27,6 +22,8 @@ namespace System.Management
         public IEnumerable<ManagementObject> Get()
         {
             string root = Environment.GetEnvironmentVariable("DISK_ROOT") ?? "/sys/block";
+            if (!Directory.Exists(root))
+                throw new ManagementException($"{root}: not found");
             return Directory.GetFileSystemEntries(root)
                 .Where(drive => Path.Exists(Path.Combine(drive, "device")))
                 .Order(StringComparer.Ordinal)
