@@ -26,7 +26,6 @@ namespace DiskSerial
                 String responseString = "";
 
                 String PostData = parameters.ToString();
-                StringBuilder retValue = new StringBuilder();
                 // ASCII encoding turns any non-ASCII character in the parameters into '?', and
                 // ContentLength counts these bytes.
                 byte[] byteArray = Encoding.ASCII.GetBytes(PostData);
@@ -47,11 +46,10 @@ namespace DiskSerial
                     responseString = reader.ReadToEnd();
                     // Close the stream.
                     reader.Close();
-                    retValue.Append(responseString);
 
                     // Only the text inside the first <string>...</string> pair is passed back. If
                     // either tag is missing, the caller receives the literal "NOT Found".
-                    String value = getBetween(retValue.ToString(), "<string>", "</string>");
+                    String value = getBetween(responseString, "<string>", "</string>");
                     responsestr.Append(value);
                 }
                 return 1;
