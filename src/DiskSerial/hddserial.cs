@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Text;
 using System.Management;
 using System.Runtime.InteropServices;
@@ -93,8 +92,8 @@ namespace DiskSerial
         public static int CalculateMD5Hash([In, Out, MarshalAs(UnmanagedType.LPWStr)] String input, [In, Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder output)
         {
             // calculate MD5 hash from input
-            MD5 md5 = System.Security.Cryptography.MD5.Create();
-            byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
+            MD5 md5 = MD5.Create();
+            byte[] inputBytes = Encoding.UTF8.GetBytes(input);
             byte[] hash = md5.ComputeHash(inputBytes);
             
             // Each byte is written as an unpadded decimal number with no separator. For example,
