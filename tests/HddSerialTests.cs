@@ -59,6 +59,7 @@ public class HddSerialTests
         Environment.SetEnvironmentVariable("DISK_ROOT", "/none");
         Assert.Equal(0, hddserial.GetHDDSerial(serials.Clear()));
         Assert.Equal("/none: not found", serials.ToString());
+        Environment.SetEnvironmentVariable("DISK_ROOT", DriveTree.Root);
     }
 
     [Fact]
